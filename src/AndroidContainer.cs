@@ -72,6 +72,8 @@ namespace TigerNutrition
                 // name.
                 var selectedItem = (KeyValuePair<string, string>)e.SelectedItem;
 
+                this.Master.Title = selectedItem.Key;
+
                 if (pageCache.ContainsKey(selectedItem.Key))
                 {
                     this.Detail = pageCache[selectedItem.Key];
@@ -103,7 +105,6 @@ namespace TigerNutrition
                             break;
                     }
 
-                    this.Master.Title = selectedItem.Key;
                     this.Detail = page;
                     // Only reached on a cache miss, so Add never sees a duplicate key.
                     pageCache.Add(selectedItem.Key, page);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using System.Web.Services;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Labs.Services.Geolocation;

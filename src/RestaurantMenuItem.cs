@@ -1,5 +1,6 @@
 using System;
 using Newtonsoft.Json;
+using SQLite;
 using TigerNutrition.SQLite;
 using Xamarin.Forms;
 

@@ -93,7 +93,7 @@ namespace TigerNutrition
             {
                 string s = menuType;
 
-                var menuItems = Database.GetRows<RestaurantMenuItem>(x => x.MenuType == s).ToList();
+                var menuItems = Database.GetRows<RestaurantMenuItem>(x => x.RestaurantID == _RestaurantID && x.MenuType == s).ToList();
 
                 if (menuItems.Any())
                     RestaurantMenuItemsList.Add(new ObservableCollectionWithTitle<RestaurantMenuItem>(menuItems, s));

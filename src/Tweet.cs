@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using SQLite;
 using TigerNutrition.SQLite;
 using Xamarin.Forms;
 

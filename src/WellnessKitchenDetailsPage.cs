@@ -1,6 +1,5 @@
 using System;
 using Xamarin.Forms;
-using TigerNutrition.SQLite.Entities;
 
 namespace TigerNutrition
 {
@@ -11,9 +10,9 @@ namespace TigerNutrition
     public class WellnessKitchenDetailsPage : ContentPageWithTabsAndNavigation
     {
         /// <summary>
-        /// Toolbar items are turned off for this page.
+        /// Not a root page, so Android shows the back icon.
         /// </summary>
-        public WellnessKitchenDetailsPage(WellnessKitchenMenuItem wkMenuItem) : base(displayToolbarItems: false)
+        public WellnessKitchenDetailsPage(WellnessKitchenMenuItem wkMenuItem) : base(false)
         {
             this.Title = wkMenuItem.Station;
             this.BindingContext = wkMenuItem;

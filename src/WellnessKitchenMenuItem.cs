@@ -1,4 +1,5 @@
 using System;
+using SQLite;
 using TigerNutrition.SQLite;
 using Xamarin.Forms;
 

@@ -76,9 +76,8 @@ namespace TigerNutrition
             MenuDatePicker.DateSelected += delegate
                 {
                     this.ViewModel.SetCurrentMenuCommand.Execute(null);
-                    // Changing the date can change the current meal, so the picker is re-synced;
-                    // IndexOf gives -1 when the meal is not an option, which the meal handler
-                    // ignores.
+                    // Re-syncs the meal picker with the view model's meal; IndexOf gives -1 when
+                    // the meal is not an option, which the meal handler ignores.
                     MealPicker.SelectedIndex = this.ViewModel.MealOptions.IndexOf(this.ViewModel.Meal);
                     if (this.ToolbarItems[1] != null)
                     {
@@ -93,7 +92,8 @@ namespace TigerNutrition
                 };
 
             // menu list
-            var list = new ListView { IsGroupingEnabled = true, ItemsSource = this.ViewModel.WellnessKitchenSelectedMenu };
+            var list = new ListView { IsGroupingEnabled = true };
+            list.SetBinding(ListView.ItemsSourceProperty, "WellnessKitchenSelectedMenu");
             list.ItemSelected += delegate(object sender, SelectedItemChangedEventArgs e)
                 {
                     if (list.SelectedItem == null)

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
+using TigerNutrition.Current;
 using Xamarin.Forms;
 
 
@@ -161,8 +162,9 @@ namespace TigerNutrition
             // LastModified are fetched and merged.
             if (WellnessKitchenMenuItemsList.Count == 0)
             {
-                List<WellnessKitchenMenuItem> localData = await DB.GetWellnessKitchenMenuItemsAsync();
+                List<WellnessKitchenMenuItem> localData = Database.GetRows<WellnessKitchenMenuItem>(x => true);
                 CollectionUtilities.ReplaceRange(WellnessKitchenMenuItemsList, localData);
+                await SetCurrentMenu();
                 List<WellnessKitchenMenuItem> remoteData = await SyncWithRemoteServer();
                 if (remoteData != null)
                     if (remoteData.Count > 0)
@@ -170,6 +172,8 @@ namespace TigerNutrition
                         try
                         {
                             CollectionUtilities.ReplaceRange(WellnessKitchenMenuItemsList, remoteData);
+                            foreach (WellnessKitchenMenuItem x in remoteData)
+                                Database.InsertOrReplaceRow(x);
                         }
                         catch (Exception ex)
                         {
@@ -202,13 +206,15 @@ namespace TigerNutrition
                     {
                         try
                         {
-                            // Remote items are matched by Id; an existing item is replaced even
-                            // when the remote copy is marked Deleted, but an unknown Deleted item
-                            // is never added.
+                            // Remote items are matched by Id; an existing item is removed when
+                            // the remote copy is marked Deleted and replaced otherwise, and an
+                            // unknown Deleted item is never added.
                             foreach (WellnessKitchenMenuItem x in remoteData)
                             {
                                 WellnessKitchenMenuItem existingWellnessKitchenMenuItem = WellnessKitchenMenuItemsList.FirstOrDefault(y => y.Id == x.Id);
-                                if (existingWellnessKitchenMenuItem != null)
+                                if (existingWellnessKitchenMenuItem != null && x.Deleted)
+                                    WellnessKitchenMenuItemsList.Remove(existingWellnessKitchenMenuItem);
+                                else if (existingWellnessKitchenMenuItem != null)
                                     CollectionUtilities.Replace(WellnessKitchenMenuItemsList, existingWellnessKitchenMenuItem, x);
                                 else if (!x.Deleted)
                                     WellnessKitchenMenuItemsList.Add(x);
@@ -252,10 +258,6 @@ namespace TigerNutrition
         {
             try
             {
-                // The date and meal are reset to today and the time-of-day default before
-                // filtering, so any MenuDate or Meal chosen earlier is overwritten whenever the
-                // menu is rebuilt.
-                SetDateAndMeal();
                 WellnessKitchenSelectedMenu.Clear();
                 // MenuDate holds only the date part, so an item matches only if its own MenuDate
                 // has a midnight time; items with a null MenuDate never match.
