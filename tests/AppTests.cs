@@ -74,12 +74,12 @@ namespace TigerNutrition.Tests
         }
 
         [Fact]
-        public void RemoteReturnsNullAndLogsWhenTheServerIsDown()
+        public async Task RemoteReturnsNullAndLogsWhenTheServerIsDown()
         {
             StopServer();
             Remote.Server = Environment.GetEnvironmentVariable("TIGERNUTRITION_SERVER");
 
-            Assert.Null(Remote.CallRestAsync<List<Tweet>>("https://api.example/tigernutrition/api/1.1/Tweets").Result);
+            Assert.Null(await Remote.CallRestAsync<List<Tweet>>("https://api.example/tigernutrition/api/1.1/Tweets"));
             Assert.Contains("Analytics: Exception | Remote Error | " + Remote.Server + "/tigernutrition/api/1.1/Tweets", Log.ToString());
         }
 
