@@ -13,12 +13,14 @@ namespace TigerNutrition.Current
     public static class Database
     {
         private static SQLiteConnection _Connection;
+        private static readonly HashSet<Type> _Tables = new HashSet<Type>();
 
         private static SQLiteConnection ConnectionFor<T>()
         {
             if (_Connection == null)
                 _Connection = new SQLiteConnection(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.Create), "TigerNutrition.db3"));
-            _Connection.CreateTable<T>();
+            if (_Tables.Add(typeof(T)))
+                _Connection.CreateTable<T>();
             return _Connection;
         }
 

@@ -34,7 +34,7 @@ namespace TigerNutrition.Tests
             typeof(Location).GetField("LastKnownPosition", BindingFlags.NonPublic | BindingFlags.Static)!.SetValue(null, null);
             using var store = new SQLiteConnection(Path.Combine(Home, "Documents", "TigerNutrition.db3"));
             foreach (var table in store.QueryScalars<string>("select name from sqlite_master where type = 'table'"))
-                store.Execute($"drop table \"{table}\"");
+                store.Execute($"delete from \"{table}\"");
         }
 
         protected void Serve(string list, object rows) => File.WriteAllText(Path.Combine(data, list + ".json"), JsonConvert.SerializeObject(rows));
