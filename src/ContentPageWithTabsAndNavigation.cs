@@ -19,8 +19,8 @@ namespace TigerNutrition
 		}
 
 		/// <summary>
-		/// Async void, so the analytics call runs after the base call and the subscription happens
-		/// only once it completes.
+		/// Async void, so the analytics call runs after the base call; the subscription comes before
+		/// it, so a page that disappears while the call is pending is not left subscribed.
 		/// </summary>
 		protected override async void OnAppearing ()
 		{
@@ -33,13 +33,13 @@ namespace TigerNutrition
 					NavigationPage.SetTitleIcon (this, "BackNavigation.png");
 			}
 
-			await Analytics.LogAnalytics ("View", this.Title, null);
-
 			// Shows an alert whose title and message come from the tuple; it is removed in
 			// OnDisappearing so hidden pages show no alerts.
 			MessagingCenter.Subscribe<BaseViewModel, Tuple<string, string>> (this, "Exception", async (sender, arg) => {
 				await DisplayAlert(arg.Item1, arg.Item2, "OK");
 			});
+
+			await Analytics.LogAnalytics ("View", this.Title, null);
 		}
 
 		protected override void OnDisappearing ()

@@ -26,7 +26,7 @@ namespace TigerNutrition
             set
             {
                 _RestaurantMenuItemsList = value;
-                OnPropertyChanged("MenuItemsList");
+                OnPropertyChanged("RestaurantMenuItemsList");
             }
         }
 
@@ -64,9 +64,9 @@ namespace TigerNutrition
             {
             }
 
-            // If the sync threw, syncedItems is still the empty list, so only rows already stored
+            // If the sync threw or failed, there are no synced rows, so only rows already stored
             // are shown.
-            foreach (var menuItem in syncedItems)
+            foreach (var menuItem in syncedItems ?? new List<RestaurantMenuItem>())
             {
                 // Rows flagged Deleted are removed locally by Id rather than stored.
                 if (menuItem.Deleted)

@@ -62,8 +62,11 @@ namespace TigerNutrition
             base.OnBindingContextChanged();
 
             // The cast requires every item bound to this cell to be a Tweet with non-null
-            // TweetText.
+            // TweetText; a null context, which the list sets when it lets the cell go, leaves the
+            // height as it is.
             var tweet = (Tweet)BindingContext;
+            if (tweet == null)
+                return;
 
             // Estimates about 35 characters per line. Example: 80 characters gives 3 lines,
             // 3*20+30 = 90.

@@ -260,8 +260,9 @@ namespace TigerNutrition
             {
                 WellnessKitchenSelectedMenu.Clear();
                 // MenuDate holds only the date part, so an item matches only if its own MenuDate
-                // has a midnight time; items with a null MenuDate never match.
+                // has a midnight time; items with a null MenuDate never match, nor do deleted ones.
                 List<WellnessKitchenMenuItem> data = WellnessKitchenMenuItemsList.
+                                                    Where(x => !x.Deleted).
                                                     Where(x => x.MenuDate == MenuDate).
                                                     Where(x => x.Meal == Meal).
                                                     ToList();

@@ -53,6 +53,9 @@ namespace TigerNutrition.Tests
             phone.Send("back");
             Serve("MenuItems", new[] { MenuItem(3, 1, "Entrees", "Wrap", deleted: true) });
             Assert.EndsWith("# Entrees\n- Burger\n", phone.Send("tap 1 Main St"));
+            phone.Send("back");
+            StopServer();
+            Assert.EndsWith("# Entrees\n- Burger\n", phone.Send("tap 1 Main St"));
         }
     }
 }

@@ -27,6 +27,16 @@ namespace TigerNutrition.Tests
                 tweet.FormattedTweetText.Spans.Select(x => (x.Text, x.ForegroundColor == Colors.SecondaryBlue)));
         }
 
+        [Fact]
+        public void ACellThatItsListLetsGoTakesNoTweet()
+        {
+            new Phone("Android");
+            var cell = new TweetCell { BindingContext = new Tweet { TweetText = "Hydrate." } };
+
+            cell.BindingContext = null;
+            Assert.Null(cell.BindingContext);
+        }
+
         [Theory]
         [InlineData(59, "59s")]
         [InlineData(60, "1m")]

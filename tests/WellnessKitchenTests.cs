@@ -58,6 +58,9 @@ namespace TigerNutrition.Tests
 
             phone.Send("toolbar " + other);
             Assert.EndsWith("# Deli\n- Ham on Rye | Deli dish\n# Home Corner\n- Chili | Home Corner dish\n# Dessert\n- Parfait | Dessert dish\n", phone.Send("pick " + Meal));
+
+            // A new start takes the full list, where the deleted item stands, marked.
+            Assert.EndsWith("# Deli\n- Ham on Rye | Deli dish\n# Home Corner\n- Chili | Home Corner dish\n", new Phone("Android").Send("menu Wellness Kitchen"));
         }
 
         [Fact]
