@@ -81,7 +81,7 @@ namespace TigerNutrition
             // cleared first.
             RestaurantMenuItemsList.Clear();
 
-            var buildingTypesThatAreAvailable = Database.GetRows<RestaurantMenuItem>(x => x.RestaurantID == _RestaurantID)
+            var menuTypesThatAreAvailable = Database.GetRows<RestaurantMenuItem>(x => x.RestaurantID == _RestaurantID)
                 .Select(x => x.MenuType)
                 .Distinct()
                 .OrderBy(x => x)
@@ -89,14 +89,12 @@ namespace TigerNutrition
 
 
             // Each distinct menu type becomes one titled group, in alphabetical order.
-            foreach (var menuType in buildingTypesThatAreAvailable)
+            foreach (var menuType in menuTypesThatAreAvailable)
             {
-                string s = menuType;
-
-                var menuItems = Database.GetRows<RestaurantMenuItem>(x => x.RestaurantID == _RestaurantID && x.MenuType == s).ToList();
+                var menuItems = Database.GetRows<RestaurantMenuItem>(x => x.RestaurantID == _RestaurantID && x.MenuType == menuType).ToList();
 
                 if (menuItems.Any())
-                    RestaurantMenuItemsList.Add(new ObservableCollectionWithTitle<RestaurantMenuItem>(menuItems, s));
+                    RestaurantMenuItemsList.Add(new ObservableCollectionWithTitle<RestaurantMenuItem>(menuItems, menuType));
             }
         }
         
