@@ -84,9 +84,7 @@ namespace TigerNutrition
 		{
 			var position = await GetCurrentPosition ();
 
-			double distance = FindDistance (position.Latitude, position.Longitude, restaurant.Lat, restaurant.Lon);
-
-			return distance;
+			return FindDistance (position.Latitude, position.Longitude, restaurant.Lat, restaurant.Lon);
 		}
 
 		/// <summary>
@@ -98,8 +96,7 @@ namespace TigerNutrition
 			double mlat = 69.1 * (lat2 - lat1);
 			double mlon = 53 * (lon2 - lon1);
 
-			double c = Math.Sqrt(mlat*mlat+mlon*mlon);
-			return c;
+			return Math.Sqrt(mlat*mlat+mlon*mlon);
 		}
 	}
 }
