@@ -25,7 +25,7 @@ namespace TigerNutrition
 			BindingContext = new RestaurantChainLocationsViewModel(chain);
 
 			var activityIndicator = new ActivityIndicator {
-				Color = new Color (0, 0, 0),
+				Color = Color.Black,
 				IsEnabled = true,
 			};
 
@@ -40,7 +40,6 @@ namespace TigerNutrition
 			var itemTemplate = new DataTemplate (typeof(TextCell));
 			itemTemplate.SetBinding (TextCell.TextProperty, "Address");
 			itemTemplate.SetBinding (TextCell.DetailProperty, "CityStateWithDistance");
-			itemTemplate.SetValue (TextCell.TextColorProperty, Colors.PrimaryBlue);
 			itemTemplate.SetValue (TextCell.TextColorProperty, Colors.PrimaryBlue);
 			listOfChainLocations.ItemTemplate = itemTemplate;
 

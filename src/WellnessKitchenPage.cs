@@ -31,7 +31,7 @@ namespace TigerNutrition
             this.BindingContext = new WellnessKitchenViewModel();
             this.lastUpdated = DateTime.MinValue;
 
-            var loading = new ActivityIndicator { Color = new Color(0, 0, 0), IsEnabled = true };
+            var loading = new ActivityIndicator { Color = Color.Black, IsEnabled = true };
             loading.SetBinding(IsVisibleProperty, "IsBusy");
             loading.SetBinding(ActivityIndicator.IsRunningProperty, "IsBusy");
 
